@@ -7,6 +7,7 @@ public class PlayerMoveController : MonoBehaviour
     public float speedContinuousLook = 50.0f; //For continuous look 
     public float speedProgressiveLook = 3000.0f; //For progressive look
     public SimpleTouchController leftController; // Drag & drop in the inspector
+    public SimpleTouchController rightController;
 
     //Right controller-------
     public bool continuousRightController = true;
@@ -22,6 +23,8 @@ public class PlayerMoveController : MonoBehaviour
     {
         uiController = FindObjectOfType<UIController>();
         _rigidbody = GetComponent<Rigidbody>();
+        rightController.TouchEvent += RightController_TouchEvent;
+        rightController.TouchStateEvent += RightController_TouchStateEvent;
         // Only the Player-tagged object has an Animator. On the tank _animator stays null, so
         // every use checks the same tag.
         if(gameObject.tag == "Player")
