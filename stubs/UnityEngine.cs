@@ -298,7 +298,7 @@ public static class Random
 public static class Debug
 {
     public static void Log(object message) => Console.WriteLine(message);
-    public static void LogWarning(object message, Object context) => Console.WriteLine(message);
+    public static void LogWarning(object message, Object context) => Log(message);
 }
 
 // Each pref is kept in a small file in the working directory, so that it outlives the program.
@@ -367,7 +367,7 @@ public struct Vector2
     public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
 }
 
-// A rotation kept as Euler angles in degrees, applied as Unity does: z, then x, then y (y up, z forward).
+// A rotation kept as Euler angles in degrees, applied as Unity does: roll (z), pitch (x), then yaw (y).
 public struct Quaternion
 {
     public Vector3 eulerAngles { get; private set; }
@@ -377,11 +377,10 @@ public struct Quaternion
 
     public static Vector3 operator *(Quaternion q, Vector3 v)
     {
-        var (x, y, z) = (q.eulerAngles.x * Math.PI / 180, q.eulerAngles.y * Math.PI / 180, q.eulerAngles.z * Math.PI / 180);
-        double vx = v.x * Math.Cos(z) - v.y * Math.Sin(z), vy = v.x * Math.Sin(z) + v.y * Math.Cos(z), vz = v.z;
-        (vy, vz) = (vy * Math.Cos(x) - vz * Math.Sin(x), vy * Math.Sin(x) + vz * Math.Cos(x));
-        (vx, vz) = (vx * Math.Cos(y) + vz * Math.Sin(y), vz * Math.Cos(y) - vx * Math.Sin(y));
-        return new Vector3((float)vx, (float)vy, (float)vz);
+        var radians = q.eulerAngles * (MathF.PI / 180f);
+        var rotation = System.Numerics.Quaternion.CreateFromYawPitchRoll(radians.y, radians.x, radians.z);
+        var r = System.Numerics.Vector3.Transform(new System.Numerics.Vector3(v.x, v.y, v.z), rotation);
+        return new Vector3(r.X, r.Y, r.Z);
     }
 }
 
