@@ -6,7 +6,6 @@ public class SimpleTouchController : MonoBehaviour
 {
     public event Action<Vector2> TouchEvent;
     public event Action<bool> TouchStateEvent;
-    bool touched;
 
     // Each axis from -1 to 1, and zero while no finger is down.
     public Vector2 GetTouchPosition { get; private set; }
@@ -14,8 +13,8 @@ public class SimpleTouchController : MonoBehaviour
     // Puts the finger at position, or lifts it when position is zero.
     public void Touch(Vector2 position)
     {
-        bool wasTouched = touched;
-        touched = position.x != 0f || position.y != 0f;
+        bool wasTouched = GetTouchPosition.x != 0f || GetTouchPosition.y != 0f;
+        bool touched = position.x != 0f || position.y != 0f;
         GetTouchPosition = new Vector2(Math.Clamp(position.x, -1f, 1f), Math.Clamp(position.y, -1f, 1f));
         if (touched != wasTouched) TouchStateEvent?.Invoke(touched);
         if (touched) TouchEvent?.Invoke(GetTouchPosition);
