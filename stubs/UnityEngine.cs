@@ -18,7 +18,7 @@ public class Object
     public static bool operator !=(Object a, Object b) => !(a == b);
     public static implicit operator bool(Object o) => o != null;
 
-    public static void Destroy(GameObject obj, float t = 0f) => Engine.doomed.Add((obj, Time.time + t));
+    public static void Destroy(GameObject obj, float t = 0f) => obj.dieAt = Math.Min(obj.dieAt, Time.time + t);
     public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
     {
         var copy = new GameObject(original.name + "(Clone)") { tag = original.tag };
@@ -44,6 +44,7 @@ public class GameObject : Object
     internal static List<GameObject> all = new();
     internal List<Component> components = new();
     internal bool kept;
+    internal float dieAt = float.PositiveInfinity;
     public string tag = "Untagged";
     public Transform transform;
     public bool activeSelf { get; private set; } = true;
@@ -130,7 +131,6 @@ public static class Engine
     static int frame;
     static List<(MonoBehaviour owner, IEnumerator routine, float due, int frame)> routines = new();
     static HashSet<(BoxCollider, BoxCollider)> touching = new();
-    internal static List<(GameObject obj, float due)> doomed = new();
     internal static event Action tweens;
 
     public static void Frame()
@@ -197,11 +197,7 @@ public static class Engine
 
     static void Reap()
     {
-        foreach (var d in doomed.ToArray().Where(d => d.due <= Time.time))
-        {
-            doomed.Remove(d);
-            Kill(d.obj);
-        }
+        foreach (var g in GameObject.all.Where(g => g.dieAt <= Time.time).ToArray()) Kill(g);
     }
 
     static void Kill(GameObject g)
