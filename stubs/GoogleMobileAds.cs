@@ -1,4 +1,4 @@
-// Stand-in for the Google Mobile Ads plug-in (GoogleMobileAds.Api): there is no ad network here, so every load succeeds.
+// Stand-in for the Google Mobile Ads plug-in (GoogleMobileAds.Api): there is no ad network here, so every load succeeds; an interstitial arrives a frame after it is requested.
 using System;
 
 namespace GoogleMobileAds.Api;
@@ -33,13 +33,13 @@ public class BannerView
 
 public class InterstitialAd
 {
-    bool loaded;
+    int loadedFrame = int.MaxValue;
     public InterstitialAd(string adUnitId) { }
-    public void LoadAd(AdRequest request) => loaded = true;
-    public bool IsLoaded() => loaded;
+    public void LoadAd(AdRequest request) => loadedFrame = UnityEngine.Engine.frame + 1;
+    public bool IsLoaded() => UnityEngine.Engine.frame >= loadedFrame;
     public void Show()
     {
         Console.WriteLine("Interstitial ad shown");
-        loaded = false;
+        loadedFrame = int.MaxValue;
     }
 }

@@ -128,7 +128,7 @@ public class WaitForSeconds
 // The frame loop that Unity runs: the host calls Frame for each frame of 0.02 s times Time.timeScale.
 public static class Engine
 {
-    static int frame;
+    internal static int frame;
     static List<(MonoBehaviour owner, IEnumerator routine, float due, int frame)> routines = new();
     static HashSet<(BoxCollider, BoxCollider)> touching = new();
     internal static event Action tweens;
