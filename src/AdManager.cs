@@ -27,7 +27,8 @@ public class AdManager : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Both ads are requested only here, so the interstitial is loaded once per manager.
+        // Both ads are first requested here. An interstitial shows only once, so ShowAd requests
+        // the next one.
         RequestBanner();
         RequestInterstitial();
     }
@@ -99,6 +100,7 @@ public class AdManager : MonoBehaviour
         if(interstitial.IsLoaded())
         {
             interstitial.Show();
+            RequestInterstitial();
         }
     }
 }

@@ -61,14 +61,14 @@ public class JobTests
     }
 
     [Fact]
-    public void OneAdManagerRequestsItsAdsOnceAndShowsTheInterstitialOncePerLoad()
+    public void OneAdManagerIsKeptAndShowsANewInterstitialAtEachGameOver()
     {
         var manager = Object.FindObjectOfType<AdManager>();
         Play("click Play", "wait 30", "click Exit", "click Play", "wait 30");
         Assert.Equal("HP: 0|Kills: 0", Texts);
         Assert.Same(manager, Object.FindObjectsOfType<AdManager>().Single());
         Assert.Equal(1, Count("HandleAdLoaded event received"));
-        Assert.Equal(1, Count("Interstitial ad shown"));
+        Assert.Equal(2, Count("Interstitial ad shown"));
     }
 
     [Fact]
