@@ -34,7 +34,6 @@ public class PathFindingEnemy : MonoBehaviour
     void Update()
     {
         target = followCamera.target;
-        dist = Vector3.Distance(target.position, transform.position);
         if (target)
         {
             this.navComponent.SetDestination(target.position); //Path
@@ -45,6 +44,7 @@ public class PathFindingEnemy : MonoBehaviour
         {
             target = GameObject.FindGameObjectWithTag("Player").transform;
         }
+        dist = Vector3.Distance(target.position, transform.position);
         if (!isDead)
         {
             // Inside deathDistance it plays the attack animation, otherwise it walks.

@@ -116,6 +116,9 @@ public class JobTests
         Assert.True(zombie.GetComponent<Animation>().IsPlaying("Walk_1"));
         Play("wait 6.5");
         Assert.True(zombie.GetComponent<Animation>().IsPlaying("Attack_11"));
+        Object.FindObjectOfType<FollowCamera>().target = null;
+        Play("wait 0.1");
+        Assert.Same(zombie.transform, zombie.target);
     }
 
     [Fact]
