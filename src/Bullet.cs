@@ -32,7 +32,7 @@ public class Bullet : MonoBehaviour
     {
         if(other.tag == "Enemy")
         {
-            other.GetComponent<PathFindingEnemy>().Wait();
+            other.GetComponent<PathFindingEnemy>().Die();
         }
         // Any trigger contact removes the bullet, not only enemies.
         Destroy(gameObject);

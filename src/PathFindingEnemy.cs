@@ -81,7 +81,7 @@ public class PathFindingEnemy : MonoBehaviour
         }
         
     }
-    public void Wait()
+    public void Die()
     {
         StartCoroutine(ZombieDeath());
     }
@@ -100,7 +100,7 @@ public class PathFindingEnemy : MonoBehaviour
     {
        if(other.tag == "Tank")
         {
-            Wait();
+            Die();
         }
     }
 }
