@@ -18,7 +18,7 @@ public class PathFindingEnemy : MonoBehaviour
     Animation _anim;
     PlayerController _pc;
     FollowCamera followCamera;
-    GameController gC;
+    GameController gameController;
     public bool isDead;
     public float bonus;
     // Start is called before the first frame update
@@ -27,7 +27,7 @@ public class PathFindingEnemy : MonoBehaviour
         followCamera = FindObjectOfType<FollowCamera>();
         navComponent = gameObject.GetComponent<NavMeshAgent>();
         _anim = GetComponent<Animation>();
-        gC = FindObjectOfType<GameController>();
+        gameController = FindObjectOfType<GameController>();
         thisObject = gameObject.transform;
     }
     // Update is called once per frame
@@ -68,15 +68,15 @@ public class PathFindingEnemy : MonoBehaviour
         if(target.tag != "Tank")
         {
             // The integer Random.Range excludes 10, so a hit removes 5 to 9 HP.
-            gC.HP -= UnityEngine.Random.Range(5, 10);
-            Debug.Log(gC.HP);
-            gC.UpdateHP();
-            if (gC.HP <= 0)
+            gameController.HP -= UnityEngine.Random.Range(5, 10);
+            Debug.Log(gameController.HP);
+            gameController.UpdateHP();
+            if (gameController.HP <= 0)
             {
                 // HP is clamped to 0 and shown before the game-over screen opens.
-                gC.HP = 0;
-                gC.UpdateHP();
-                gC.GameOver();
+                gameController.HP = 0;
+                gameController.UpdateHP();
+                gameController.GameOver();
             }
         }
         
@@ -91,8 +91,8 @@ public class PathFindingEnemy : MonoBehaviour
         // scores the same zombie during the 1 s death animation.
         isDead = true;
         GetComponent<BoxCollider>().enabled = false;
-        gC.UpdateKills(1);
-        gC.UpdateUlti(bonus);
+        gameController.UpdateKills(1);
+        gameController.UpdateUlti(bonus);
         yield return new WaitForSeconds(1f);
         Destroy(gameObject);
     }

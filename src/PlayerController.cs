@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class PlayerController : MonoBehaviour
 {
-    GameController gC;
+    GameController gameController;
     /// <summary>
     /// Only caches GameController. It has no per-frame behaviour.
     /// </summary>
     private void Awake()
     {
-        gC = FindObjectOfType<GameController>();
+        gameController = FindObjectOfType<GameController>();
     }
     // Start is called before the first frame update
     void Start()
